@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class OpenPopup : MonoBehaviour {
+
+    public Transform targetPopup;
+
+    public OpenPopup(){}
+
+	/// <summary>
+	/// NGUI click handler. It only shows the popup and never hides it.
+	/// </summary>
+	void OnClick()
+    {
+        targetPopup.gameObject.SetActive(true);
+    }
+
+}

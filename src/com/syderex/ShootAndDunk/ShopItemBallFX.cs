@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace com.syderex.ShootAndDunk
+{
+	/// <summary>
+	/// Shop entry for a ball effect; field names are its saved JSON keys.
+	/// </summary>
+	public class ShopItemBallFX
+	{
+		public EBasketballFX ballFX;
+
+		public bool isUnLocked;
+
+		public int price;
+
+		public ShopItemBallFX(EBasketballFX item, bool is_locked, int p)
+		{
+			ballFX = item;
+			isUnLocked = is_locked;
+			price = p;
+		}
+	}
+}
