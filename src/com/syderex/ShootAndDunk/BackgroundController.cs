@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.syderex.ShootAndDunk
+{
+    public class BackgroundController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace com.syderex.ShootAndDunk
+{
+	public enum EGameType
+	{
+		SHOOT,
+		DUNK,
+	}
+}
