@@ -477,9 +477,9 @@ namespace com.syderex.ShootAndDunk
                 FSMChangeState(EStates.DunkRunning);
             }
             // Coming back to DunkIdle after a run without a dunk counts as a failure.
-            if (hasRunned && !hasDunkIn)
+            else if (hasRunned && !hasDunkIn)
             {
-                FSMChangeState(EStates.Failed);
+                GameController.Instance.GameOver();
             }
         }
 
