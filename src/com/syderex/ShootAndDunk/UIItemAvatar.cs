@@ -108,9 +108,10 @@ namespace com.syderex.ShootAndDunk
 
                 tmpAvatarItem.isUnLocked = isUnLocked;
 
-                // The medal count in ConfigManager is charged and saved first, then copied to
-                // GameController, which OnClick checks.
+                // The medal count in ConfigManager is charged, then copied to GameController,
+                // which OnClick checks and the labels show.
                 ConfigManager.badgesCount -= price;
+                GameController.Instance.badgesCount = ConfigManager.badgesCount;
                 ConfigManager.selectedAvatar = playerAvatar;
                 ConfigManager.SaveAllConfig();
                 KM3rdSDKManager.Instance.PopUpDialog(EKMDialogType.OK,
@@ -119,7 +120,6 @@ namespace com.syderex.ShootAndDunk
 
                 GameUIController.Instance.UpdateUINumbers();
 
-                GameController.Instance.badgesCount = ConfigManager.badgesCount;
                 GameController.Instance.UpdateSelectedPlayer();
 
             }
