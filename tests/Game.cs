@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using com.syderex.ShootAndDunk;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the example's scene as a player would, with PlayerPrefs in a fresh file for the run.
+/// </summary>
+public static class Game
+{
+    static readonly StringWriter log = new StringWriter();
+
+    static Game()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "shootanddunk-" + Guid.NewGuid() + ".json"));
+        Console.SetOut(log);
+    }
+
+    public static GameController Controller { get { return GameController.Instance; } }
+
+    public static Player Player { get { return GameController.Instance.player; } }
+
+    public static Transform Hoop { get { return Controller.basketPlatformList[1].basketObj.transform; } }
+
+    /// <summary>
+    /// Starts the program; unless keepSaves, on empty PlayerPrefs as on a first run.
+    /// </summary>
+    public static void Start(bool keepSaves = false, int seed = 1)
+    {
+        if (!keepSaves) PlayerPrefs.DeleteAll();
+        ConfigManager.LoadAllConfig();
+        KM3rdSDKManager.Instance.Answer(false);
+        GameCenterController.Instance.scores.Clear();
+        Engine.Reset();
+        UnityEngine.Random.InitState(seed);
+        Scene.Build();
+        Engine.Step();
+        log.GetStringBuilder().Clear();
+    }
+
+    /// <summary>
+    /// Runs the commands; returns what they and the game printed.
+    /// </summary>
+    public static string Run(params string[] lines)
+    {
+        foreach (string line in lines) log.Write(Program.Run(line));
+        string text = log.ToString();
+        log.GetStringBuilder().Clear();
+        return text;
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Step();
+    }
+
+    /// <summary>
+    /// Starts a game of the mode, through its tutorial when it shows.
+    /// </summary>
+    public static void Play(string button)
+    {
+        Run("click GameUIController." + button);
+        if (Controller.hasShowedTutorial) Run("click GameUIController.BtnTutLetsPlay");
+        Run("wait 0.1");
+    }
+
+    /// <summary>
+    /// The frames to hold for a throw whose arc meets the hoop (gravity 25, velocity (0.5, 1.7)
+    /// times the force, which grows from 7 by 0.2 a frame).
+    /// </summary>
+    public static int ChargeFrames()
+    {
+        Vector3 from = Player.throwPoint.position;
+        double dx = Hoop.position.x - from.x, dy = Hoop.position.y - from.y;
+        return (int)Math.Round((Math.Sqrt(50.0 * dx * dx / (3.4 * dx - dy)) - 7.0) / 0.2) + 1;
+    }
+
+    public static void Throw(int frames)
+    {
+        Run("press");
+        Frames(frames);
+        Run("release");
+    }
+
+    /// <summary>
+    /// A throw at the lowest force, which falls short, then the wait until the player is ready.
+    /// </summary>
+    public static void Miss()
+    {
+        Throw(1);
+        Run("wait 4");
+    }
+
+    /// <summary>
+    /// Presses once the player is the distance before the hoop, and holds until the hand is one
+    /// below the rim.
+    /// </summary>
+    public static void Jump(float distance)
+    {
+        for (int i = 0; i < 600 && Player.transform.position.x < Hoop.position.x - distance; i++) Engine.Step();
+        Run("press");
+        for (int i = 0; i < 60 && Player.dunkTriggerObj.transform.position.y < Hoop.position.y - 1f; i++) Engine.Step();
+        Run("release");
+    }
+}
