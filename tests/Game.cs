@@ -95,14 +95,15 @@ public static class Game
     }
 
     /// <summary>
-    /// Presses once the player is the distance before the hoop, and holds until the hand is one
-    /// below the rim.
+    /// Presses where the hand, rising with the button held (35t - 27t² up, 12t on), meets the rim
+    /// at the hoop, or `late` further on, and holds until the hand is at the rim.
     /// </summary>
-    public static void Jump(float distance)
+    public static void Jump(float late = 0f)
     {
-        for (int i = 0; i < 600 && Player.transform.position.x < Hoop.position.x - distance; i++) Engine.Step();
+        double t = (35.0 - Math.Sqrt(1225.0 - 108.0 * (Hoop.position.y - Player.dunkTriggerObj.transform.position.y))) / 54.0;
+        for (int i = 0; i < 600 && Player.transform.position.x < Hoop.position.x - 0.4 - 12.0 * t + late; i++) Engine.Step();
         Run("press");
-        for (int i = 0; i < 60 && Player.dunkTriggerObj.transform.position.y < Hoop.position.y - 1f; i++) Engine.Step();
+        for (int i = 0; i < 60 && Player.dunkTriggerObj.transform.position.y < Hoop.position.y; i++) Engine.Step();
         Run("release");
     }
 }
