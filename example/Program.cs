@@ -111,6 +111,10 @@ public static class Program
         s.AppendLine($"player: {player.name} {player.FSMGetState()} ({player.curAnimator.stateName}) at {player.transform.position}, hand {player.dunkTriggerObj.transform.position}");
         foreach (BasketPlatform p in game.basketPlatformList.Where(p => p))
             s.AppendLine($"platform {p.name}: {p.leftPoint} to {p.rightPoint}, hoop {(p.basketObj.activeSelf ? "" : "hidden ")}at {p.basketObj.transform.position}");
+        foreach (BoxCollider2D b in Engine.Live<BoxCollider2D>().Where(b => b.name == "Bridge(Clone)"))
+            s.AppendLine($"bridge from {b.bounds.min.x:0.00} to {b.bounds.max.x:0.00}");
+        foreach (Transform t in player.GetComponentsInChildren<Transform>().Where(t => t.name == "PowerBar(Clone)"))
+            s.AppendLine($"power bar {t.localScale.y:0.00}");
         foreach (Transform t in Engine.Live<Transform>().Where(t => t.CompareTag("Badge")))
             s.AppendLine("badge at " + t.position);
         foreach (Transform t in Engine.Live<HUDGameObject>().Select(h => h.transform))
