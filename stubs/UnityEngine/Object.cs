@@ -176,8 +176,6 @@ namespace UnityEngine
 
         internal override bool IsDestroyed { get { return destroyed || go.destroyed; } }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-
         public bool CompareTag(string t) { return go.CompareTag(t); }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }

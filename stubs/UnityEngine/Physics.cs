@@ -50,7 +50,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -109,7 +108,7 @@ namespace UnityEngine
                 Bounds b = c.bounds;
                 float near = 0f, far = best.collider != null ? best.distance : distance;
                 if (Slab(origin.x, direction.x, b.min.x, b.max.x, ref near, ref far) && Slab(origin.y, direction.y, b.min.y, b.max.y, ref near, ref far))
-                    best = new RaycastHit2D { collider = c, distance = near, point = origin + direction * near };
+                    best = new RaycastHit2D { collider = c, distance = near };
             }
             return best;
         }
