@@ -22,9 +22,7 @@ public static class Program
         }
     }
 
-    /// <summary>
-    /// Runs one command; returns what `show` prints, or an error.
-    /// </summary>
+    // Runs one command; returns what `show` prints, or an error.
     public static string Run(string line)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -68,9 +66,7 @@ public static class Program
         return "";
     }
 
-    /// <summary>
-    /// An active object by name, then child names or indices: ShopAvatars/2.
-    /// </summary>
+    // An active object by name, then child names or indices: ShopAvatars/2.
     static GameObject Find(string path)
     {
         string[] names = path.Split('/');

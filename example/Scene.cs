@@ -33,10 +33,8 @@ public static class Scene
         return go;
     }
 
-    /// <summary>
-    /// Platform tops are at y 0 and 6 wide; the hoop hangs 2 left of the centre, 9 above the top
-    /// before GameController's offset, with the board behind it.
-    /// </summary>
+    // Platform tops are at y 0 and 6 wide; the hoop hangs 2 left of the centre, 9 above the top
+    // before GameController's offset, with the board behind it.
     static BasketPlatform PlatformPrefab()
     {
         GameObject root = Sprite(Engine.NewAsset("BasketPlatform"));
@@ -73,9 +71,9 @@ public static class Scene
         return root;
     }
 
-    static UILabel Label(string name, GameObject parent) { return Add<UILabel>(Make(name, parent)); }
+    static UILabel Label(string name, GameObject parent) => Add<UILabel>(Make(name, parent));
 
-    static UIToggle Toggle(string name, GameObject parent, int group) { return Add<UIToggle>(Make(name, parent), t => t.group = group); }
+    static UIToggle Toggle(string name, GameObject parent, int group) => Add<UIToggle>(Make(name, parent), t => t.group = group);
 
     static GameObject Panel(string name, GameObject parent)
     {

@@ -6,9 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Drives the example's scene as a player would, with PlayerPrefs in a fresh file for the run.
-/// </summary>
+// Drives the example's scene as a player would, with PlayerPrefs in a fresh file for the run.
 public static class Game
 {
     static readonly StringWriter log = new StringWriter();
@@ -19,15 +17,13 @@ public static class Game
         Console.SetOut(log);
     }
 
-    public static GameController Controller { get { return GameController.Instance; } }
+    public static GameController Controller => GameController.Instance;
 
-    public static Player Player { get { return GameController.Instance.player; } }
+    public static Player Player => GameController.Instance.player;
 
-    public static Transform Hoop { get { return Controller.basketPlatformList[1].basketObj.transform; } }
+    public static Transform Hoop => Controller.basketPlatformList[1].basketObj.transform;
 
-    /// <summary>
-    /// Starts the program; unless keepSaves, on empty PlayerPrefs as on a first run.
-    /// </summary>
+    // Starts the program; unless keepSaves, on empty PlayerPrefs as on a first run.
     public static void Start(bool keepSaves = false, int seed = 1)
     {
         if (!keepSaves) PlayerPrefs.DeleteAll();
@@ -41,9 +37,7 @@ public static class Game
         log.GetStringBuilder().Clear();
     }
 
-    /// <summary>
-    /// Runs the commands; returns what they and the game printed.
-    /// </summary>
+    // Runs the commands; returns what they and the game printed.
     public static string Run(params string[] lines)
     {
         foreach (string line in lines) log.Write(Program.Run(line));
@@ -57,9 +51,7 @@ public static class Game
         for (int i = 0; i < count; i++) Engine.Step();
     }
 
-    /// <summary>
-    /// Starts a game of the mode, through its tutorial when it shows.
-    /// </summary>
+    // Starts a game of the mode, through its tutorial when it shows.
     public static void Play(string button)
     {
         Run("click GameUIController." + button);
@@ -67,10 +59,8 @@ public static class Game
         Run("wait 0.1");
     }
 
-    /// <summary>
-    /// The frames to hold for a throw whose arc meets the hoop (gravity 25, velocity (0.5, 1.7)
-    /// times the force, which grows from 7 by 0.2 a frame).
-    /// </summary>
+    // The frames to hold for a throw whose arc meets the hoop (gravity 25, velocity (0.5, 1.7)
+    // times the force, which grows from 7 by 0.2 a frame).
     public static int ChargeFrames()
     {
         Vector3 from = Player.throwPoint.position;
@@ -85,19 +75,15 @@ public static class Game
         Run("release");
     }
 
-    /// <summary>
-    /// A throw at the lowest force, which falls short, then the wait until the player is ready.
-    /// </summary>
+    // A throw at the lowest force, which falls short, then the wait until the player is ready.
     public static void Miss()
     {
         Throw(1);
         Run("wait 4");
     }
 
-    /// <summary>
-    /// Presses where the hand, rising with the button held (35t - 27t² up, 12t on), meets the rim
-    /// at the hoop, or `late` further on, and holds until the hand is at the rim.
-    /// </summary>
+    // Presses where the hand, rising with the button held (35t - 27t² up, 12t on), meets the rim
+    // at the hoop, or `late` further on, and holds until the hand is at the rim.
     public static void Jump(float late = 0f)
     {
         double t = (35.0 - Math.Sqrt(1225.0 - 108.0 * (Hoop.position.y - Player.dunkTriggerObj.transform.position.y))) / 54.0;

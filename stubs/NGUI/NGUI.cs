@@ -20,9 +20,7 @@ public class UISprite : MonoBehaviour
 
 public class UITexture : MonoBehaviour { }
 
-/// <summary>
-/// Setting value runs the change handler when the value changes, as NGUI's onChange.
-/// </summary>
+// Setting value runs the change handler when the value changes, as NGUI's onChange.
 public class UISlider : MonoBehaviour
 {
     public System.Action onChange;
@@ -40,9 +38,7 @@ public class UISlider : MonoBehaviour
     }
 }
 
-/// <summary>
-/// A click flips it; ticking one toggle of a group (not 0) unticks the others of that group.
-/// </summary>
+// A click flips it; ticking one toggle of a group (not 0) unticks the others of that group.
 public class UIToggle : MonoBehaviour
 {
     static readonly List<UIToggle> list = new List<UIToggle>();
@@ -86,9 +82,7 @@ public class UIEventListener : MonoBehaviour
 
 public static class NGUITools
 {
-    /// <summary>
-    /// Instantiates the prefab under parent, at its origin.
-    /// </summary>
+    // Instantiates the prefab under parent, at its origin.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab);
@@ -99,9 +93,7 @@ public static class NGUITools
         return go;
     }
 
-    /// <summary>
-    /// Takes a GameObject out of its parent at once, then destroys it.
-    /// </summary>
+    // Takes a GameObject out of its parent at once, then destroys it.
     public static void Destroy(Object obj)
     {
         if (obj is GameObject go) go.transform.parent = null;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Stand-in for the ads SDK.</summary>
+// Stand-in for the ads SDK.
 public class KMADManager
 {
     public static readonly KMADManager Instance = new KMADManager();
@@ -22,10 +22,8 @@ public enum EKMDialogType
     OKCancel,
 }
 
-/// <summary>
-/// Stand-in for the native dialog and share sheet. A dialog waits until Answer is called; OK runs
-/// its callback, Cancel drops it.
-/// </summary>
+// Stand-in for the native dialog and share sheet. A dialog waits until Answer is called; OK runs
+// its callback, Cancel drops it.
 public class KM3rdSDKManager
 {
     public static readonly KM3rdSDKManager Instance = new KM3rdSDKManager();
@@ -51,7 +49,7 @@ public class KM3rdSDKManager
     public void ShareByNative() { Debug.Log("[share] native share sheet"); }
 }
 
-/// <summary>Stand-in for the leaderboard: it keeps the best score reported for each board.</summary>
+// Stand-in for the leaderboard: it keeps the best score reported for each board.
 public class GameCenterController
 {
     public static readonly GameCenterController Instance = new GameCenterController();
@@ -70,7 +68,7 @@ public class GameCenterController
     }
 }
 
-/// <summary>Stand-in for billing: every purchase and restore answers unpaid and grants nothing.</summary>
+// Stand-in for billing: every purchase and restore answers unpaid and grants nothing.
 public class IAPController
 {
     public static readonly IAPController Instance = new IAPController();
