@@ -1,4 +1,4 @@
-// The start: builds the scene, runs one frame, then reads one command a line from standard input.
+// The start: builds the scene, runs one frame, then reads one command a line from standard input and runs a frame after each.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -19,6 +19,7 @@ public static class Program
         {
             string output = Run(line);
             if (output.Length > 0) Console.Write(output);
+            Engine.Step();
         }
     }
 
