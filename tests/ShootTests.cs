@@ -40,6 +40,11 @@ public class ShootTests
     public void TwoMissesInARowEndTheGameAndABasketBetweenRestoresTheLives()
     {
         Game.Start();
+        // The ball of a dunk in an earlier Dunk run costs no life.
+        Game.Play("BtnPlayDunk");
+        Game.Jump();
+        Game.Run("wait 8", "click GameUIController.BtnBackToMenu");
+        Assert.Equal(1, ConfigManager.bestDunkScore);
         Game.Play("BtnPlayShoot");
         Game.Miss();
         Game.Throw(Game.ChargeFrames());

@@ -10,11 +10,18 @@ namespace com.syderex.ShootAndDunk
     {
         private bool hasScored;
         private bool hasMissed;
+        // The mode the ball was made in, so that a ball left from a Dunk run never counts in Shoot.
+        private EGameType gameType;
+
+        void Awake()
+        {
+            gameType = GameController.Instance.gameType;
+        }
 
         void OnTriggerEnter2D(Collider2D other)
         {
             GameController gameController = GameController.Instance;
-            if (gameController.gameType != EGameType.SHOOT || hasScored)
+            if (gameType != EGameType.SHOOT || hasScored)
             {
                 return;
             }
@@ -35,7 +42,7 @@ namespace com.syderex.ShootAndDunk
         {
             GameController gameController = GameController.Instance;
             // -10 is the bound below which Player too counts as out of the level.
-            if (gameController.gameType == EGameType.SHOOT && gameController.isPlaying && !hasScored && !hasMissed
+            if (gameType == EGameType.SHOOT && gameController.isPlaying && !hasScored && !hasMissed
                 && transform.position.y < -10f)
             {
                 hasMissed = true;
