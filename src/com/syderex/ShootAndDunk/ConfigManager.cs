@@ -169,7 +169,7 @@ namespace com.syderex.ShootAndDunk
 
 		internal static bool HasKey(EPlayerPrefEnum key)
 		{
-			return PlayerPrefs.HasKey(key.ToString())? true : false;
+			return PlayerPrefs.HasKey(key.ToString());
 		}
 	}
 }

@@ -224,16 +224,12 @@ namespace com.syderex.ShootAndDunk
 
         public void CreateHUDText(Transform target)
         {
-            GameObject hudtextGameObject = NGUITools.AddChild(target.gameObject, hudTextPrefab);
+            NGUITools.AddChild(target.gameObject, hudTextPrefab);
         }
 
         public void CreateBridgeForShoot()
         {
-            Vector3 tmpPos = new Vector3(lastBasketPlatfrom.rightPoint.x,
-                lastBasketPlatfrom.rightPoint.y,
-                lastBasketPlatfrom.rightPoint.z);
-
-            GameObject bridgeGameObj = (GameObject)Instantiate(bridgePrefab, tmpPos, Quaternion.identity);
+            GameObject bridgeGameObj = Instantiate(bridgePrefab, lastBasketPlatfrom.rightPoint, Quaternion.identity);
 
             bridgeScaleX = (curBasketPlatfrom.leftPoint.x -
                             lastBasketPlatfrom.rightPoint.x);
@@ -251,9 +247,8 @@ namespace com.syderex.ShootAndDunk
         {
             if (gameType == EGameType.SHOOT)
             {
-                // The 0.8 offset matches PLAYER_START_POS_SHOOT, so the shooter stands the same
-                // way on every platform.
-                playerMoveToPos = new Vector3(lastBasketPlatfrom.transform.position.x + 0.8f, 0f, 0f);
+                // The shooter stands the same way on every platform as at the start.
+                playerMoveToPos = new Vector3(lastBasketPlatfrom.transform.position.x + PLAYER_START_POS_SHOOT.x, 0f, 0f);
             }
             else if (gameType == EGameType.DUNK)
             {
@@ -379,7 +374,7 @@ namespace com.syderex.ShootAndDunk
 			    maxDistance += platformDistanceX;
 		    }
 		
-		    BasketPlatform platform = (Instantiate (basketPlatformPrefab, new Vector3 (maxDistance, -10, 0), Quaternion.identity)) as BasketPlatform;
+		    BasketPlatform platform = Instantiate (basketPlatformPrefab, new Vector3 (maxDistance, -10, 0), Quaternion.identity);
 		    platform.name = "== Platform_" + platformCount;
 		    platformCount ++;
 		    platform.basketObj.transform.position += new Vector3 (0f, offsetY, 0f);
@@ -389,12 +384,7 @@ namespace com.syderex.ShootAndDunk
 		    if (gameType == EGameType.DUNK)
 		    {
 			    //重金投篮游戏创建连接横杆
-			    Vector3 tmpPos = new Vector3 (
-				    platform.rightPoint.x,
-				    platform.rightPoint.y,
-				    platform.rightPoint.z);
-			
-			    GameObject bridgeGameObj = (GameObject)Instantiate (bridgePrefab, tmpPos, Quaternion.identity);
+			    GameObject bridgeGameObj = Instantiate (bridgePrefab, platform.rightPoint, Quaternion.identity);
 			    bridgeGameObj.transform.parent = platform.transform;
 			
 			    // The 8..35 factor gives 0.8x to 3.5x the gap, e.g. 12.5 * 0.8 = 10 up to 12.5 *
@@ -474,7 +464,7 @@ namespace com.syderex.ShootAndDunk
                 targetPos.y = curBasketPlatfrom.basketObj.transform.position.y + Random.Range(-20, 70)/10.0f;
             }
 
-            GameObject badgeObj = (GameObject)Instantiate(badgePrefab, targetPos, Quaternion.identity);
+            GameObject badgeObj = Instantiate(badgePrefab, targetPos, Quaternion.identity);
             badgeObj.transform.parent = curBasketPlatfrom.transform;
             // A fresh badge clears any earlier hit, so only a badge touched after this counts.
             hittedBadge = null;

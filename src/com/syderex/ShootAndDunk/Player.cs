@@ -115,7 +115,7 @@ namespace com.syderex.ShootAndDunk
 
             // The power bar is parented to the player so it follows it, and stays hidden until
             // charging passes the threshold.
-            mThrowPowerBar = Instantiate(throwPowerBarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            mThrowPowerBar = Instantiate(throwPowerBarPrefab, Vector3.zero, Quaternion.identity);
             mThrowPowerBar.transform.parent = this.transform;
             mThrowPowerBar.transform.localPosition = new Vector3(-0.8f, 2.2f, 0f);
 
@@ -142,7 +142,7 @@ namespace com.syderex.ShootAndDunk
             curPos = mTransform.position;
             // Ground is assumed to be at y = 0. A hit alone is not enough while the player is more
             // than 0.05 above it.
-            curIsGrounded = (rayHitGround && curPos.y <= 0.05f) ? true : false;
+            curIsGrounded = rayHitGround && curPos.y <= 0.05f;
             // Falling below -10 means the player left the level, which ends the game.
             if (curPos.y < -10f)
             {
@@ -210,7 +210,7 @@ namespace com.syderex.ShootAndDunk
                 // dunk round recreates it.
                 if (bodyFX == null)
                 {
-                    bodyFX = Instantiate(fxPrefab, mTransform.position + new Vector3(0f, 1f, 0f), Quaternion.identity) as GameObject;
+                    bodyFX = Instantiate(fxPrefab, mTransform.position + new Vector3(0f, 1f, 0f), Quaternion.identity);
                     bodyFX.transform.parent = mTransform;
                 }
             }
@@ -238,7 +238,7 @@ namespace com.syderex.ShootAndDunk
         public void ThrowABall()
         {
             // Create a Ball.
-            GameObject ball = Instantiate(ballPrefab, this.throwPoint.position, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(ballPrefab, this.throwPoint.position, Quaternion.identity);
             // Throw ball with velocity 
             ball.GetComponent<Rigidbody2D>().velocity = new Vector2(throwForce * 0.5f, throwForce * 1.7f);
 
@@ -246,7 +246,7 @@ namespace com.syderex.ShootAndDunk
             // the base again.
             throwForce = 0f;
 
-            GameObject fx = Instantiate(fxPrefab, ball.transform.position + new Vector3(0f, 0f, -1f), Quaternion.identity) as GameObject;
+            GameObject fx = Instantiate(fxPrefab, ball.transform.position + new Vector3(0f, 0f, -1f), Quaternion.identity);
             fx.transform.parent = ball.transform;
 
             GameController.Instance.removeObjPool.Add(ball);
@@ -265,10 +265,10 @@ namespace com.syderex.ShootAndDunk
             // Disabled so the same jump cannot dunk a second time.
             dunkTriggerObj.GetComponent<Collider2D>().enabled = false;
 
-            GameObject ball = Instantiate(ballPrefab, pos, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(ballPrefab, pos, Quaternion.identity);
 
 
-            GameObject fx = Instantiate(fxPrefab, ball.transform.position + new Vector3(0f, 0f, -1f), Quaternion.identity) as GameObject;
+            GameObject fx = Instantiate(fxPrefab, ball.transform.position + new Vector3(0f, 0f, -1f), Quaternion.identity);
             fx.transform.parent = ball.transform;
             
 
@@ -281,7 +281,7 @@ namespace com.syderex.ShootAndDunk
         void GenerateABonoceBall()
         {
             // Create a Ball.
-            GameObject ball = Instantiate(ballPrefab, mTransform.position, Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(ballPrefab, mTransform.position, Quaternion.identity);
             // Throw ball with velocity.
             ball.GetComponent<Rigidbody2D>().velocity = new Vector2(-5f, 10f);
 
@@ -386,7 +386,7 @@ namespace com.syderex.ShootAndDunk
                 throwForce += THROW_FORCE_EXTRA * Time.deltaTime;
                 // The bar appears only above throwForce ≈ 7.33. For example, 10 gives (3) * 3 - 1
                 // = 8, and the max 18 gives 32.
-                float barheight = (throwForce - 7f)  * 3f - 1;
+                float barheight = (throwForce - THROW_FORCE_BASE)  * 3f - 1;
                 if (barheight < 0f)
                 {
                     barheight = 0;
