@@ -97,7 +97,6 @@ public static class Scene
     {
         GameObject popup = Make(name, parent);
         GameObject close = Make("BtnClose", popup);
-        Add<UIButton>(close);
         Add<PopupController>(popup, p => { p.exitButton = close.transform; p.exitAnimationName = "exit"; });
         popup.SetActive(false);
         return popup;

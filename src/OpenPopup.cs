@@ -4,8 +4,6 @@ public class OpenPopup : MonoBehaviour {
 
     public Transform targetPopup;
 
-    public OpenPopup(){}
-
 	/// <summary>
 	/// NGUI click handler. It only shows the popup and never hides it.
 	/// </summary>

@@ -6,13 +6,9 @@ public class PopupController : MonoBehaviour {
 
     public string exitAnimationName;
 
-    public PopupController() { }
-
 	// Use this for initialization
 	void Start () {
         // Wires the close button. Assigning onClick replaces any handler already on that listener.
-        UIButton btn = exitButton.GetComponent<UIButton>();
-
         UIEventListener tmp_listener = exitButton.GetComponent<UIEventListener>();
         if (tmp_listener == null)
         {
@@ -38,10 +34,9 @@ public class PopupController : MonoBehaviour {
         {
             anim_entity = this.gameObject.AddComponent<AnimationEntity>();
         }
-        AnimationEntity.OnAnimationFinishDelegate _animation_finish_del = new AnimationEntity.OnAnimationFinishDelegate((animationEntity) =>
+        anim_entity.Play(exitAnimationName, (animationEntity) =>
         {
             this.gameObject.SetActive(false);
-        });
-        anim_entity.Play(exitAnimationName, _animation_finish_del, true);
+        }, true);
     }
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour { }
 
-public class UIButton : MonoBehaviour { }
-
 public class UILabel : MonoBehaviour
 {
     public string text = "";

@@ -13,10 +13,10 @@ namespace com.syderex.ShootAndDunk
 
 		public int price;
 
-		public ShopItemAvatar(EPlayerAvatar pa, bool is_locked, int p)
+		public ShopItemAvatar(EPlayerAvatar pa, bool is_unlocked, int p)
 		{
 			playerAvatar = pa;
-			isUnLocked = is_locked;
+			isUnLocked = is_unlocked;
 			price = p;
 		}
 	}

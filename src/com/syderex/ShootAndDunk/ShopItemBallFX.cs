@@ -13,10 +13,10 @@ namespace com.syderex.ShootAndDunk
 
 		public int price;
 
-		public ShopItemBallFX(EBasketballFX item, bool is_locked, int p)
+		public ShopItemBallFX(EBasketballFX item, bool is_unlocked, int p)
 		{
 			ballFX = item;
-			isUnLocked = is_locked;
+			isUnLocked = is_unlocked;
 			price = p;
 		}
 	}

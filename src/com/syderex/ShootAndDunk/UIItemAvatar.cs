@@ -13,8 +13,6 @@ namespace com.syderex.ShootAndDunk
         public UILabel  lblPrice;
         public GameObject  lockObj;
 
-		public UIItemAvatar(){}
-
         /// <summary>
         /// Copies the shop entry into this tile and draws its lock, price and sprite.
         /// </summary>

@@ -10,8 +10,6 @@ namespace com.syderex.ShootAndDunk
     public class UIPopupTutButtons : MonoBehaviour
     {
 
-		public UIPopupTutButtons(){}
-
         /// <summary>
         /// The game type is set before ShowTutorial so the tutorial opens for that mode.
         /// </summary>
