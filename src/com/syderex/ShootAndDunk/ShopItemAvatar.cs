@@ -13,11 +13,11 @@ namespace com.syderex.ShootAndDunk
 
 		public int price;
 
-		public ShopItemAvatar(EPlayerAvatar pa, bool is_unlocked, int p)
+		public ShopItemAvatar(EPlayerAvatar player_avatar, bool is_unlocked, int item_price)
 		{
-			playerAvatar = pa;
+			playerAvatar = player_avatar;
 			isUnLocked = is_unlocked;
-			price = p;
+			price = item_price;
 		}
 	}
 }

@@ -13,11 +13,11 @@ namespace com.syderex.ShootAndDunk
 
 		public int price;
 
-		public ShopItemBallFX(EBasketballFX item, bool is_unlocked, int p)
+		public ShopItemBallFX(EBasketballFX ball_fx, bool is_unlocked, int item_price)
 		{
-			ballFX = item;
+			ballFX = ball_fx;
 			isUnLocked = is_unlocked;
-			price = p;
+			price = item_price;
 		}
 	}
 }
